@@ -19,6 +19,7 @@ using GoblinXNA.SceneGraph;
 using GoblinXNA.UI;
 using GoblinXNA.UI.UI2D;
 using Model = GoblinXNA.Graphics.Model;
+using KeyboardInput = GoblinXNA.Device.Generic.KeyboardInput;
 using GoblinXNA.Physics.Newton1;
 
 namespace ZavrsniRad
