@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using GoblinXNA.Device.Capture;
-using GoblinXNA.Device.Generic;
 using GoblinXNA.Device.Vision.Marker;
 using GoblinXNA.Graphics;
 using GoblinXNA.Physics;

@@ -18,7 +18,8 @@ namespace GoblinXNA.UI.UI2D
         {
         }
 
-        internal virtual void Draw(SpriteBatch spriteBatch, Point origin)
+        /// <summary>Draws the component into area, its Bounds on the screen.</summary>
+        internal virtual void Draw(SpriteBatch spriteBatch, Rectangle area)
         {
         }
     }
@@ -42,14 +43,13 @@ namespace GoblinXNA.UI.UI2D
                     child.Click(point);
         }
 
-        internal override void Draw(SpriteBatch spriteBatch, Point origin)
+        internal override void Draw(SpriteBatch spriteBatch, Rectangle area)
         {
-            Rectangle area = new Rectangle(Bounds.Location + origin, Bounds.Size);
             DrawHelper.Fill(spriteBatch, area, Color.LightGray * Transparency);
             if (Border != GoblinEnums.BorderFactory.None)
                 DrawHelper.Frame(spriteBatch, area, Color.DimGray);
             foreach (G2DComponent child in children)
-                child.Draw(spriteBatch, area.Location);
+                child.Draw(spriteBatch, new Rectangle(area.Location + child.Bounds.Location, child.Bounds.Size));
         }
     }
 
@@ -74,9 +74,8 @@ namespace GoblinXNA.UI.UI2D
             DoClick();
         }
 
-        internal override void Draw(SpriteBatch spriteBatch, Point origin)
+        internal override void Draw(SpriteBatch spriteBatch, Rectangle area)
         {
-            Rectangle area = new Rectangle(Bounds.Location + origin, Bounds.Size);
             DrawHelper.Frame(spriteBatch, area, Color.Black);
             Vector2 size = TextFont.MeasureString(Text);
             spriteBatch.DrawString(TextFont, Text, area.Center.ToVector2() - size / 2, Color.Black);
@@ -101,13 +100,13 @@ namespace GoblinXNA.UI.UI2D
             base.DoClick();
         }
 
-        internal override void Draw(SpriteBatch spriteBatch, Point origin)
+        internal override void Draw(SpriteBatch spriteBatch, Rectangle area)
         {
-            Rectangle box = new Rectangle(Bounds.X + origin.X, Bounds.Y + origin.Y + 4, 12, 12);
+            Rectangle box = new Rectangle(area.X, area.Y + 4, 12, 12);
             DrawHelper.Frame(spriteBatch, box, Color.Black);
             if (Selected)
                 DrawHelper.Fill(spriteBatch, new Rectangle(box.X + 3, box.Y + 3, 6, 6), Color.Black);
-            spriteBatch.DrawString(TextFont, Text, new Vector2(box.Right + 4, Bounds.Y + origin.Y + 2), Color.Black);
+            spriteBatch.DrawString(TextFont, Text, new Vector2(box.Right + 4, area.Y + 2), Color.Black);
         }
     }
 
@@ -161,9 +160,8 @@ namespace GoblinXNA.UI.UI2D
             Value = (int)Math.Round(clicked);
         }
 
-        internal override void Draw(SpriteBatch spriteBatch, Point origin)
+        internal override void Draw(SpriteBatch spriteBatch, Rectangle area)
         {
-            Rectangle area = new Rectangle(Bounds.Location + origin, Bounds.Size);
             DrawHelper.Fill(spriteBatch, new Rectangle(area.X, area.Center.Y - 1, area.Width, 3), Color.DimGray);
             int thumb = area.X + area.Width * Value / Maximum;
             DrawHelper.Fill(spriteBatch, new Rectangle(thumb - 4, area.Y, 8, area.Height), Color.Blue);
@@ -214,7 +212,7 @@ namespace GoblinXNA.UI.UI2D
         internal void Draw(SpriteBatch spriteBatch)
         {
             foreach (G2DComponent component in components)
-                component.Draw(spriteBatch, Point.Zero);
+                component.Draw(spriteBatch, component.Bounds);
 
             Viewport viewport = spriteBatch.GraphicsDevice.Viewport;
             foreach (Text text in texts)
