@@ -299,7 +299,7 @@ namespace ZavrsniRad
             int prvoVoziloId = 1;
             prvoVoziloTransNode = new TransformNode();
             prvoVoziloTransNode.Translation = new Vector3(-38, 0, 0.5f);
-            prvoVoziloTransNode.Rotation = Quaternion.CreateFromAxisAngle(Vector3.UnitZ, 160f);
+            prvoVoziloTransNode.Rotation = Quaternion.CreateFromAxisAngle(Vector3.UnitZ, MathHelper.ToRadians(160));
             markerNode.AddChild(prvoVoziloTransNode);
             prvoVozilo = FabrikaVozila.DodajVozilo(scena, prvoVoziloTransNode, prvoVoziloId);
 

@@ -84,6 +84,8 @@ namespace ZavrsniRad.Tests
             IList komponente = (IList)typeof(UI2DRenderer).GetField("components", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Scena.UIRenderer);
             Assert.IsType<G2DPanel>(Assert.Single(komponente.Cast<object>()));
             Assert.Equal("0 - 0", Stanje);
+            Quaternion okret = Polje<TransformNode>("prvoVoziloTransNode").Rotation;
+            Assert.Equal(160, MathHelper.ToDegrees(2 * (float)Math.Acos(okret.W)), 1);
         }
 
         [Fact]
