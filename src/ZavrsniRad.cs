@@ -361,11 +361,11 @@ namespace ZavrsniRad
             loptaTransNode.Translation = new Vector3(0, 0, 0.1f);
 
             // Create and add a material to the ball node
-            Material vozzz = new Material();
-            vozzz.Diffuse = Color.Black.ToVector4();
-            vozzz.Specular = Color.White.ToVector4();
-            vozzz.SpecularPower = 10;
-            loptaNode.Material = vozzz;
+            Material materialLopta = new Material();
+            materialLopta.Diffuse = Color.Black.ToVector4();
+            materialLopta.Specular = Color.White.ToVector4();
+            materialLopta.SpecularPower = 10;
+            loptaNode.Material = materialLopta;
 
             markerNode.AddChild(loptaTransNode);
             loptaTransNode.AddChild(loptaNode);
