@@ -485,7 +485,7 @@ namespace ZavrsniRad
 
                 // Copies the ball's current physics-world position into its transform node before
                 // the mass changes, so the new mass applies where the ball is now.
-                loptaTransNode.Translation = new Vector3(loptaNode.Physics.PhysicsWorldTransform.Translation.X,loptaNode.Physics.PhysicsWorldTransform.Translation.Y,loptaNode.Physics.PhysicsWorldTransform.Translation.Z);
+                loptaTransNode.Translation = loptaNode.Physics.PhysicsWorldTransform.Translation;
                 // The slider adds to the base mass. The slider runs from 0 to 90 and snaps to
                 // steps of 10, so the ball mass ranges from 10 to 100. The starting slider value
                 // of 20 does not take effect until the slider fires its first change event.
